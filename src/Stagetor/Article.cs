@@ -8,7 +8,6 @@ using System.IO;
 using Inter.IO;
 using AppBase.Stagetor;
 using AppCms.Model;
-using AppBase.Attributes;
 using AppBase.Config;
 
 

@@ -15,7 +15,6 @@ using AppBase.Model;
 using Inter.Data.SqlQuery;
 using AppBase.Headler;
 using AppBase.Config;
-using AppBase.Interface.Log;
 using Inter.Common;
 using Inter.Common.Extensions;
 namespace AppCms.Stagetor

@@ -12,7 +12,6 @@ using AppBase.Model;
 using AppBase;
 using AppBase.Config;
 using Inter.Data.SqlQuery;
-using Inter.Common.TabPage;
 using Inter.Common.Extensions;
 using AppCms;
 using AppCms.DataPage;
