@@ -130,7 +130,10 @@ namespace AppBase.Stagetor
         protected override void OnPreInit(EventArgs e)
         {
             if (member == null || !EnableValidateOption)
-                throw new HttpException(403, "Forbidden");
+            {
+                Response.StatusCode = 403;
+                Response.End();
+            }
             base.OnPreInit(e);
         }
     }
