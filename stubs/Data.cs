@@ -220,8 +220,11 @@ namespace Inter.Data.SqlQuery
                 {
                     T row = new T();
                     foreach (PropertyInfo column in Columns)
-                        if (!reader.IsDBNull(reader.GetOrdinal(column.Name)))
-                            column.SetValue(row, Convert.ChangeType(reader[column.Name], column.PropertyType), null);
+                    {
+                        object value = reader[column.Name];
+                        if (value != DBNull.Value)
+                            column.SetValue(row, Convert.ChangeType(value, column.PropertyType), null);
+                    }
                     rows.Add(row);
                 }
             return rows.GetEnumerator();

@@ -30,7 +30,7 @@ namespace AppCms.Tests
             return site.Read("/Ajax/ArticleAttachmentUpLoad.ashx", 0, form);
         }
 
-        public static string[] Names(string json)
+        private static string[] Names(string json)
         {
             return new JavaScriptSerializer().Deserialize<List<Dictionary<string, object>>>(json).Select(row => (string)row["name"]).ToArray();
         }
