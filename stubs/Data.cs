@@ -59,7 +59,7 @@ namespace Inter.Data.SqlQuery
 
     public enum SqlComparison { Equal, Equals = Equal }
 
-    public enum SortType { ASC, Asc = ASC }
+    public enum SortType { ASC }
 
     public class Execution<T> where T : IDataModel<T>, new()
     {

@@ -74,9 +74,14 @@ namespace AppCms.Tests
         public void EditsACategory()
         {
             ArticleClassInfo from = AddClass("edit-from", 0), to = AddClass("edit-to", AddClass("edit-top", 0).Id), moved = AddClass("edit-moved", from.Id);
+            AddClass("edit-moved-child", moved.Id);
             Assert.Contains("sucess", Post("Articleclass.aspx", 2, "act", "true", "id", moved.Id.ToString(), "ParentId", to.Id.ToString(), "Name", "edit-renamed"));
             moved = Class("edit-renamed");
             Assert.Equal(new object[] { to.Id, 3, to.Dir + to.Id + "," }, new object[] { moved.ParentId, moved.Depth, moved.Dir });
+            ArticleClassInfo child = Class("edit-moved-child");
+            Assert.Equal(new object[] { 4, moved.Dir + moved.Id + "," }, new object[] { child.Depth, child.Dir });
+            Assert.DoesNotContain("sucess", Post("Articleclass.aspx", 2, "act", "true", "id", to.Id.ToString(), "ParentId", child.Id.ToString(), "Name", "edit-to"));
+            Assert.Equal(2, Class("edit-to").Depth);
         }
 
         [Fact]
@@ -137,6 +142,7 @@ namespace AppCms.Tests
             string page = Get("Article.aspx?aid=" + id, 2);
             Assert.Contains("name=\"Title\" value=\"edit-title\"", page);
             Assert.Contains("&lt;p&gt;Text&lt;/p&gt;</textarea>", page);
+            Assert.Contains("name=\"Title\" value=\"\"", Get("Article.aspx?aid=" + id, 1));
             Assert.Equal(id, SaveArticle(2, id, anid, "edit-retitled"));
             Assert.NotEqual(id, SaveArticle(1, id, anid, "edit-retitled"));
             Assert.Equal(new[] { 1, 2 }, Articles("edit-retitled").Select(a => a.Mid).OrderBy(mid => mid));

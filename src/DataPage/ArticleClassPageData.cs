@@ -95,7 +95,7 @@ namespace AppCms.DataPage
                     // With inside set, only categories whose Url is empty are listed.
                     if (Inside) query.And(SqlComparison.Equals, "Url", string.Empty);
                     if (IsShow != null) query.And(SqlComparison.Equals, "IsShow", IsShow);
-                    query.OrderBy(SortType.Asc, "Odr");
+                    query.OrderBy(SortType.ASC, "Odr");
                  }
                 return query;
             }

@@ -140,9 +140,9 @@ namespace AppCms.Stagetor
             {
                 if (_article == null)
                 {
-                    // The article is not filtered by member here, so any id can be loaded for
-                    // display; saving below checks the owner.
-                    var query = ExecArticle.Select().Where(SqlLogic.And, SqlComparison.Equals, "Id", ArticleId);
+                    // Only the member's own article is loaded for display, as saving below checks
+                    // the owner too.
+                    var query = ExecArticle.Select().Where(SqlLogic.And, SqlComparison.Equals, "Id", ArticleId).And(SqlComparison.Equals, "Mid", member.Id);
                     _article = query.FirstOrDefault();
                     if (_article == null)
                         _article = new AppCms.Model.ArticleInfo();
@@ -303,7 +303,7 @@ namespace AppCms.Stagetor
                 ExecArticle.Update(father).Realize();
 
                 //alter
-                var child = new ArticleContentInfo();
+                var child = ExecArticleContent.Select().Where(SqlLogic.And, SqlComparison.Equals, "Id", father.Id).FirstOrDefault() ?? new ArticleContentInfo();
                 child.Id = father.Id;
                 child.Content = content;
                 ExecArticleContent.Update(child).Realize();

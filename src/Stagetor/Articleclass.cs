@@ -62,7 +62,7 @@ namespace AppCms.Stagetor
             int MaxQty = 1;
             var result = ExecArtClass.Count().Where(SqlLogic.And, SqlComparison.Equal, "Name", name);//查询分类名称的个数
             result.Realize();//执行查询数量
-            if ((int)result.Result > MaxQty) return;
+            if ((int)result.Result >= (id == 0 ? MaxQty : MaxQty + 1)) return;//新建时不得重名，修改时计入自身
             ArticleClassInfo pcls = ExecArtClass.Select().Where(SqlLogic.And, SqlComparison.Equal, "id", parentid).FirstOrDefault();//判断上级栏目是否为空
             ArticleClassInfo cls;
             if (id == 0)//id等于0时，为新建
@@ -81,6 +81,7 @@ namespace AppCms.Stagetor
             {
                 cls = ExecArtClass.Select().Where(SqlLogic.And, SqlComparison.Equal, "id", id).FirstOrDefault();
                 if (cls == null) return;
+                if (pcls != null && (pcls.Id == id || pcls.Dir.Contains("," + id + ","))) return;//上级栏目不能是自身或其子栏目
                 cls.Name = name;
                 cls.ParentId = pcls == null ? 0 : pcls.Id;
                 cls.Depth = pcls == null ? 1 : pcls.Depth + 1;
@@ -88,6 +89,7 @@ namespace AppCms.Stagetor
                 cls.IsShow = isshow;
                 cls.Url = url;
                 ExecArtClass.Update(cls).Realize();
+                UpdateChildren(cls);//更新子栏目的深度与路径
             }
             Sucess = true;//为真时执行成功
         }
@@ -99,9 +101,21 @@ namespace AppCms.Stagetor
             int deleteid = Request.GetInt("deleteid",0);
             if (deleteid == 0)
                 return;
-            Response.Write("sdf");
             Delete(deleteid);
             Sucess = true;
+        }
+        /// <summary>
+        /// 按上级栏目更新子栏目的深度与路径
+        /// </summary>
+        private void UpdateChildren(ArticleClassInfo pcls)
+        {
+            foreach (ArticleClassInfo cls in ExecArtClass.Select().Where(SqlLogic.And, SqlComparison.Equal, "ParentId", pcls.Id).ToList())
+            {
+                cls.Depth = pcls.Depth + 1;
+                cls.Dir = string.IsNullOrEmpty(pcls.Dir) ? "," + pcls.Id + "," : pcls.Dir + pcls.Id + ",";
+                ExecArtClass.Update(cls).Realize();
+                UpdateChildren(cls);
+            }
         }
         /// <summary>
         /// 删除栏目

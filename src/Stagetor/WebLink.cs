@@ -91,7 +91,6 @@ namespace AppCms.Stagetor
                 weblink.Url = url;
                 weblink.Description = desc;
                 weblink.IsShow = isshow;
-                weblink.CreateTime = DateTime.Now;   
                 ExecWebLink.Update(weblink).Realize();               
             }
             Sucess = true;
