@@ -57,7 +57,7 @@ namespace Inter.Data.SqlQuery
 {
     public enum SqlLogic { And, Or, None }
 
-    public enum SqlComparison { Equal, Equals = Equal }
+    public enum SqlComparison { Equal }
 
     public enum SortType { ASC }
 

@@ -91,10 +91,10 @@ namespace AppCms.DataPage
                 if(query==null)
                  {
                     query = ExecData.Select();
-                    query.Where(SqlLogic.And, SqlComparison.Equals, "ParentId", Mid);
+                    query.Where(SqlLogic.And, SqlComparison.Equal, "ParentId", Mid);
                     // With inside set, only categories whose Url is empty are listed.
-                    if (Inside) query.And(SqlComparison.Equals, "Url", string.Empty);
-                    if (IsShow != null) query.And(SqlComparison.Equals, "IsShow", IsShow);
+                    if (Inside) query.And(SqlComparison.Equal, "Url", string.Empty);
+                    if (IsShow != null) query.And(SqlComparison.Equal, "IsShow", IsShow);
                     query.OrderBy(SortType.ASC, "Odr");
                  }
                 return query;

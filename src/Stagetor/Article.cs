@@ -79,7 +79,7 @@ namespace AppCms.Stagetor
         protected AppCms.Model.ArticleClassInfo GetArticleClass(int id)
         {
             var query = ExecArtClass.Select();
-            query.Where(SqlLogic.And, SqlComparison.Equals, "Id", id);
+            query.Where(SqlLogic.And, SqlComparison.Equal, "Id", id);
             var cls = query.FirstOrDefault();
             if (cls == null)
             {
@@ -100,7 +100,7 @@ namespace AppCms.Stagetor
                 if (_thisartcls == null)
                 {
                     var query = ExecArtClass.Select();
-                    query.Where(SqlLogic.And, SqlComparison.Equals, "Id", ClassId);
+                    query.Where(SqlLogic.And, SqlComparison.Equal, "Id", ClassId);
                     _thisartcls = query.FirstOrDefault();
                     if (_thisartcls == null) _thisartcls = new AppCms.Model.ArticleClassInfo();
                 }
@@ -125,7 +125,7 @@ namespace AppCms.Stagetor
 
         protected bool IsAttach(Guid aid)
         {
-            var result = ExecArticleAttach.Count().Where(SqlLogic.And, SqlComparison.Equals, "Aid", aid);
+            var result = ExecArticleAttach.Count().Where(SqlLogic.And, SqlComparison.Equal, "Aid", aid);
             result.Realize();
             return (int)result.Result > 0;
         }
@@ -142,7 +142,7 @@ namespace AppCms.Stagetor
                 {
                     // Only the member's own article is loaded for display, as saving below checks
                     // the owner too.
-                    var query = ExecArticle.Select().Where(SqlLogic.And, SqlComparison.Equals, "Id", ArticleId).And(SqlComparison.Equals, "Mid", member.Id);
+                    var query = ExecArticle.Select().Where(SqlLogic.And, SqlComparison.Equal, "Id", ArticleId).And(SqlComparison.Equal, "Mid", member.Id);
                     _article = query.FirstOrDefault();
                     if (_article == null)
                         _article = new AppCms.Model.ArticleInfo();
@@ -160,7 +160,7 @@ namespace AppCms.Stagetor
                 // every read.
                 if (_Content == null)
                 {
-                    var q = ExecArticleContent.Select().Where(SqlLogic.And, SqlComparison.Equals, "Id", article.Id);
+                    var q = ExecArticleContent.Select().Where(SqlLogic.And, SqlComparison.Equal, "Id", article.Id);
                     var _ac = q.FirstOrDefault();
                     if (_ac != null)
                         _Content = _ac.Content;
@@ -176,7 +176,7 @@ namespace AppCms.Stagetor
             {
                 if (_artcls == null)
                 {
-                    var q = ExecArtClass.Select().Where(SqlLogic.And, SqlComparison.Equals, "Id", article.Anid);
+                    var q = ExecArtClass.Select().Where(SqlLogic.And, SqlComparison.Equal, "Id", article.Anid);
                     _artcls = q.FirstOrDefault();
                     if (_artcls == null) _artcls = new AppCms.Model.ArticleClassInfo();
                 }
@@ -223,7 +223,7 @@ namespace AppCms.Stagetor
             string title = Request.PostString("Title").HoldReadability(100);
             string content = Request.PostString("articlecontent").FilerScriptAndStyle();
             if (string.IsNullOrEmpty(title) || string.IsNullOrEmpty(content)) return;
-            var titlecount = ExecArticle.Count().Where(SqlLogic.And, SqlComparison.Equals, "Mid", member.Id).And(SqlComparison.Equals, "Title", title).And(SqlComparison.Equals, "Recycled", false);
+            var titlecount = ExecArticle.Count().Where(SqlLogic.And, SqlComparison.Equal, "Mid", member.Id).And(SqlComparison.Equal, "Title", title).And(SqlComparison.Equal, "Recycled", false);
             titlecount.Realize();
             // A title may appear at most twice among the member's live articles; a third save with
             // the same title is dropped, including an edit of one of the two existing ones.
@@ -260,7 +260,7 @@ namespace AppCms.Stagetor
             }
             // Matching on both id and member means a posted id owned by someone else creates a new
             // article instead of editing it.
-            var father = ExecArticle.Select().Where(SqlLogic.And, SqlComparison.Equals, "Id", _id).And(SqlComparison.Equals, "Mid", member.Id).FirstOrDefault();
+            var father = ExecArticle.Select().Where(SqlLogic.And, SqlComparison.Equal, "Id", _id).And(SqlComparison.Equal, "Mid", member.Id).FirstOrDefault();
             if (father == null)
             {
                 father = new ArticleInfo();
@@ -303,13 +303,13 @@ namespace AppCms.Stagetor
                 ExecArticle.Update(father).Realize();
 
                 //alter
-                var child = ExecArticleContent.Select().Where(SqlLogic.And, SqlComparison.Equals, "Id", father.Id).FirstOrDefault() ?? new ArticleContentInfo();
+                var child = ExecArticleContent.Select().Where(SqlLogic.And, SqlComparison.Equal, "Id", father.Id).FirstOrDefault() ?? new ArticleContentInfo();
                 child.Id = father.Id;
                 child.Content = content;
                 ExecArticleContent.Update(child).Realize();
             }
             //附件
-            (ExecArticleAttach.Remove()).Where(SqlLogic.And, SqlComparison.Equals, "Aid", father.Id).Realize();
+            (ExecArticleAttach.Remove()).Where(SqlLogic.And, SqlComparison.Equal, "Aid", father.Id).Realize();
             var attachs = Request.PostStringEnum("attachment");
             var attnms = Request.PostStringEnum("attnm");
             int ix = 0;
@@ -340,14 +340,14 @@ namespace AppCms.Stagetor
             Guid _delid = Request.GetGuid("deleteid");
             // Only a live article owned by the current member can be recycled; a missing or
             // all-zero id matches nothing and returns early.
-            var result = ExecArticle.Count().Where(SqlLogic.And, SqlComparison.Equals, "Id", _delid).And(SqlComparison.Equals, "Mid", member.Id).And(SqlComparison.Equals, "Recycled", false);
+            var result = ExecArticle.Count().Where(SqlLogic.And, SqlComparison.Equal, "Id", _delid).And(SqlComparison.Equal, "Mid", member.Id).And(SqlComparison.Equal, "Recycled", false);
             result.Realize();
             if ((int)result.Result == 0)
                 return;
 
             // Deletion only sets Recycled, keeping the row, its content and attachments for the
             // recycle bin.
-            var del = ExecArticle.Update("Recycled", true).Where(SqlLogic.And, SqlComparison.Equals, "Id", _delid).And(SqlComparison.Equals, "Mid", member.Id);
+            var del = ExecArticle.Update("Recycled", true).Where(SqlLogic.And, SqlComparison.Equal, "Id", _delid).And(SqlComparison.Equal, "Mid", member.Id);
             del.Realize();
             Sucess = true;
         }
