@@ -7,6 +7,7 @@ using AppBase.Agent.Signon;
 using AppBase.Headler;
 using AppCms.Model;
 using Inter.Common;
+using Inter.Data.SqlQuery;
 
 namespace AppCms.DataPage
 {
@@ -18,7 +19,7 @@ namespace AppCms.DataPage
         private int ps = 0;
         private int rc = 0;
 
-        private Inter.Data.SqlQuery.DataQuery<ArticleInfo> query = null;
+        private DataQuery<ArticleInfo> query = null;
 
         public ArticlePageData(int mid, int pi, int ps, int rc)
         {
@@ -69,7 +70,7 @@ namespace AppCms.DataPage
             }
         }
 
-        protected override Inter.Data.SqlQuery.DataQuery<ArticleInfo> Query
+        protected override DataQuery<ArticleInfo> Query
         {
             get
             {
@@ -77,16 +78,16 @@ namespace AppCms.DataPage
                 {
 
                     query = this.ExecData.Select();
-                    query.Where(Inter.Data.SqlQuery.SqlLogic.And, Inter.Data.SqlQuery.SqlComparison.Equal, "Recycled", false);
-                    query.And(Inter.Data.SqlQuery.SqlComparison.Equal, "Mid", this.Mid);
+                    query.Where(SqlLogic.And, SqlComparison.Equal, "Recycled", false);
+                    query.And(SqlComparison.Equal, "Mid", this.Mid);
                     if (Anid > 0)
                     {
                         ArticleAllChildClassPageData cls = new ArticleAllChildClassPageData(Anid, 1, 0, 0);
                         int[] clsids = cls.list.Select(a => a.Id).ToArray();
                         if (clsids.Length > 0)
-                            query.In(Inter.Data.SqlQuery.SqlLogic.None, "Anid", clsids);
+                            query.In(SqlLogic.None, "Anid", clsids);
                     }
-                    query.OrderBy(Inter.Data.SqlQuery.SortType.ASC, "Anid", "CreateTime");
+                    query.OrderBy(SortType.ASC, "Anid", "CreateTime");
 
 
                 }
