@@ -7,6 +7,7 @@ using Inter.Data.SqlQuery;
 using System.IO;
 using Inter.IO;
 using AppBase.Stagetor;
+using AppCms.DataPage;
 using AppCms.Model;
 using AppBase.Config;
 
@@ -76,14 +77,14 @@ namespace AppCms.Stagetor
             base.OnInit(e);
         }
 
-        protected AppCms.Model.ArticleClassInfo GetArticleClass(int id)
+        protected ArticleClassInfo GetArticleClass(int id)
         {
             var query = ExecArtClass.Select();
             query.Where(SqlLogic.And, SqlComparison.Equal, "Id", id);
             var cls = query.FirstOrDefault();
             if (cls == null)
             {
-                cls = new AppCms.Model.ArticleClassInfo();
+                cls = new ArticleClassInfo();
                 // A missing category still yields an object, so pages can show a name instead of
                 // failing.
                 cls.Name = "未知分类";
@@ -91,9 +92,9 @@ namespace AppCms.Stagetor
             return cls;
         }
 
-        private AppCms.Model.ArticleClassInfo _thisartcls = null;
+        private ArticleClassInfo _thisartcls = null;
         protected int ClassId { get { return Request.GetInt("clsid", 0); } }
-        protected AppCms.Model.ArticleClassInfo thisartcls
+        protected ArticleClassInfo thisartcls
         {
             get
             {
@@ -102,14 +103,14 @@ namespace AppCms.Stagetor
                     var query = ExecArtClass.Select();
                     query.Where(SqlLogic.And, SqlComparison.Equal, "Id", ClassId);
                     _thisartcls = query.FirstOrDefault();
-                    if (_thisartcls == null) _thisartcls = new AppCms.Model.ArticleClassInfo();
+                    if (_thisartcls == null) _thisartcls = new ArticleClassInfo();
                 }
                 return _thisartcls;
             }
         }
 
-        private AppCms.DataPage.ArticlePageData _pagedata;
-        protected AppCms.DataPage.ArticlePageData pagedata
+        private ArticlePageData _pagedata;
+        protected ArticlePageData pagedata
         {
             get
             {
@@ -117,7 +118,7 @@ namespace AppCms.Stagetor
                 {
                     // Paging defaults are page 1 and 20 rows; a record count of 0 comes from the
                     // query string unless it is supplied there.
-                    _pagedata = new AppCms.DataPage.ArticlePageData(member.Id, ClassId, Request.GetInt("pi", 1), Request.GetInt("ps", 20), Request.GetInt("rc", 0));
+                    _pagedata = new ArticlePageData(member.Id, ClassId, Request.GetInt("pi", 1), Request.GetInt("ps", 20), Request.GetInt("rc", 0));
                 }
                 return _pagedata;
             }
@@ -133,8 +134,8 @@ namespace AppCms.Stagetor
        
         private Guid ArticleId { get { return Request.GetGuid("aid"); } }
 
-        private AppCms.Model.ArticleInfo _article = null;
-        protected AppCms.Model.ArticleInfo article
+        private ArticleInfo _article = null;
+        protected ArticleInfo article
         {
             get
             {
@@ -145,7 +146,7 @@ namespace AppCms.Stagetor
                     var query = ExecArticle.Select().Where(SqlLogic.And, SqlComparison.Equal, "Id", ArticleId).And(SqlComparison.Equal, "Mid", member.Id);
                     _article = query.FirstOrDefault();
                     if (_article == null)
-                        _article = new AppCms.Model.ArticleInfo();
+                        _article = new ArticleInfo();
                 }
                 return _article;
             }
@@ -169,8 +170,8 @@ namespace AppCms.Stagetor
             }
         }
 
-        private AppCms.Model.ArticleClassInfo _artcls = null;
-        protected AppCms.Model.ArticleClassInfo artcls
+        private ArticleClassInfo _artcls = null;
+        protected ArticleClassInfo artcls
         {
             get
             {
@@ -178,7 +179,7 @@ namespace AppCms.Stagetor
                 {
                     var q = ExecArtClass.Select().Where(SqlLogic.And, SqlComparison.Equal, "Id", article.Anid);
                     _artcls = q.FirstOrDefault();
-                    if (_artcls == null) _artcls = new AppCms.Model.ArticleClassInfo();
+                    if (_artcls == null) _artcls = new ArticleClassInfo();
                 }
                 return _artcls;
             }
