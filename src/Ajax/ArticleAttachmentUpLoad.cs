@@ -53,8 +53,7 @@ namespace AppCms.Ajax
             {
                 JavaScriptSerializer jcript = new JavaScriptSerializer();
                 StringBuilder sb = new StringBuilder();
-                var result = new { };
-                jcript.Serialize(result, sb);
+                jcript.Serialize(new { }, sb);
                 context.Response.Write(sb.ToString());//以JSON格式返回
             }
 

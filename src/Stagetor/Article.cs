@@ -243,12 +243,11 @@ namespace AppCms.Stagetor
             bool isscroll = Request.PostBoolean("IsScroll", false);
             bool isrecommend = Request.PostBoolean("IsRecommend", false);
             bool isimage = Request.PostBoolean("IsImage", false);
-            string iconkey = "Icon";
             //上传缩略
             string imgpath = string.Empty;
             // Only JPEG, GIF, BMP and PNG uploads are accepted; any upload error leaves imgpath
             // empty and the thumbnail unchanged.
-            using (LoadedFile icon = LoadedFile.FromUpload(iconkey, 0, FileMime.Jpeg, FileMime.Gif, FileMime.Bmp, FileMime.Png))
+            using (LoadedFile icon = LoadedFile.FromUpload("Icon", 0, FileMime.Jpeg, FileMime.Gif, FileMime.Bmp, FileMime.Png))
             {
                 
                 if (!icon.IsError)
@@ -310,7 +309,7 @@ namespace AppCms.Stagetor
                 ExecArticleContent.Update(child).Realize();
             }
             //附件
-            (ExecArticleAttach.Remove()).Where(SqlLogic.And, SqlComparison.Equal, "Aid", father.Id).Realize();
+            ExecArticleAttach.Remove().Where(SqlLogic.And, SqlComparison.Equal, "Aid", father.Id).Realize();
             var attachs = Request.PostStringEnum("attachment");
             var attnms = Request.PostStringEnum("attnm");
             int ix = 0;
@@ -348,8 +347,7 @@ namespace AppCms.Stagetor
 
             // Deletion only sets Recycled, keeping the row, its content and attachments for the
             // recycle bin.
-            var del = ExecArticle.Update("Recycled", true).Where(SqlLogic.And, SqlComparison.Equal, "Id", _delid).And(SqlComparison.Equal, "Mid", member.Id);
-            del.Realize();
+            ExecArticle.Update("Recycled", true).Where(SqlLogic.And, SqlComparison.Equal, "Id", _delid).And(SqlComparison.Equal, "Mid", member.Id).Realize();
             Sucess = true;
         }
     }

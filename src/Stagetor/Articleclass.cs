@@ -140,7 +140,7 @@ namespace AppCms.Stagetor
                     if (!string.IsNullOrEmpty(dirstr))
                     {
                         _clspath = ExecArtClass.Select();
-                        _clspath.In(SqlLogic.Or, "Id", GetDir().Split(','));
+                        _clspath.In(SqlLogic.Or, "Id", dirstr.Split(','));
                         _clspath.OrderBy(SortType.ASC, "Odr");
                     }
                 }

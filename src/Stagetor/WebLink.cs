@@ -87,7 +87,6 @@ namespace AppCms.Stagetor
             else
             {
                 weblink.Title = title;
-                weblink.Title = title;
                 weblink.Url = url;
                 weblink.Description = desc;
                 weblink.IsShow = isshow;
