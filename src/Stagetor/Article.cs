@@ -116,8 +116,8 @@ namespace AppCms.Stagetor
             {
                 if (_pagedata == null)
                 {
-                    // Paging defaults are page 1 and 20 rows; a record count of 0 comes from the
-                    // query string unless it is supplied there.
+                    // Paging defaults are page 1 and 20 rows; the record count is 0 unless the query
+                    // string supplies it.
                     _pagedata = new ArticlePageData(member.Id, ClassId, Request.GetInt("pi", 1), Request.GetInt("ps", 20), Request.GetInt("rc", 0));
                 }
                 return _pagedata;
@@ -187,8 +187,8 @@ namespace AppCms.Stagetor
 
         protected string GetDir()
         {
-            // Dir is taken as wrapped by one character on each side; for "/news/" the result is
-            // "news". Lengths 1 and 2 give an empty string.
+            // Dir is taken as wrapped by one character on each side; for ",2,3," the result is
+            // "2,3". Lengths 1 and 2 give an empty string.
             if (artcls.Dir.Length == 0)
                 return string.Empty;
             else if (artcls.Dir.Length >= 3)
