@@ -71,7 +71,7 @@ namespace AppCms.Stagetor
                 cls.Name = name;
                 cls.ParentId = pcls == null ? 0 : pcls.Id;
                 cls.Depth = pcls == null ? 1 : pcls.Depth + 1;
-                cls.Dir = pcls == null ? "" : string.IsNullOrEmpty(pcls.Dir) ? "," + pcls.Id + "," : pcls.Dir + pcls.Id + ",";
+                cls.Dir = pcls == null ? "" : ChildDir(pcls);
                 cls.Enm = CharacterTrans.AlephToLower(name);
                 cls.IsShow = isshow;
                 cls.Url = url;
@@ -85,7 +85,7 @@ namespace AppCms.Stagetor
                 cls.Name = name;
                 cls.ParentId = pcls == null ? 0 : pcls.Id;
                 cls.Depth = pcls == null ? 1 : pcls.Depth + 1;
-                cls.Dir = pcls == null ? "" : string.IsNullOrEmpty(pcls.Dir) ? "," + pcls.Id + "," : pcls.Dir + pcls.Id + ",";
+                cls.Dir = pcls == null ? "" : ChildDir(pcls);
                 cls.IsShow = isshow;
                 cls.Url = url;
                 ExecArtClass.Update(cls).Realize();
@@ -112,10 +112,17 @@ namespace AppCms.Stagetor
             foreach (ArticleClassInfo cls in ExecArtClass.Select().Where(SqlLogic.And, SqlComparison.Equal, "ParentId", pcls.Id).ToList())
             {
                 cls.Depth = pcls.Depth + 1;
-                cls.Dir = string.IsNullOrEmpty(pcls.Dir) ? "," + pcls.Id + "," : pcls.Dir + pcls.Id + ",";
+                cls.Dir = ChildDir(pcls);
                 ExecArtClass.Update(cls).Realize();
                 UpdateChildren(cls);
             }
+        }
+        /// <summary>
+        /// 子栏目的路径：上级栏目的路径加上级栏目的id
+        /// </summary>
+        private static string ChildDir(ArticleClassInfo pcls)
+        {
+            return string.IsNullOrEmpty(pcls.Dir) ? "," + pcls.Id + "," : pcls.Dir + pcls.Id + ",";
         }
         /// <summary>
         /// 删除栏目
